@@ -159,10 +159,9 @@ namespace DrivingTheoryDB {
 
                 vals.Add(hstring);
 
-                // Removing the matched segment from input makes the next Split(...)[1] land on the
-                // following occurrence; it also removes any identical duplicate segment, which
-                // then yields an empty later pass.
-                input = input.Replace(st + hstring + en, "");
+                // Removing only the matched segment from input makes the next Split(...)[1] land on
+                // the following occurrence, an identical duplicate included.
+                input = input.Remove(input.IndexOf(st + hstring + en, StringComparison.Ordinal), st.Length + hstring.Length + en.Length);
 
             }
 

@@ -21,8 +21,8 @@ namespace DrivingTheoryDB.Tests {
         [Fact]
         public void LoadImportsEachGoodQuestionAndSkipsOneWithoutCorr() {
             string dir = Application.StartupPath;
-            File.WriteAllText(Path.Combine(dir, "src.txt"),
-                Question("\"30 mph\",\"40 mph\",\"50 mph\",\"60 mph\",\"70 mph\",\"\"", "corr=new Array(\"0\",\"0\",\"0\",\"1\",\"0\"),", "Speed limit?")
+            string speed = Question("\"30 mph\",\"40 mph\",\"50 mph\",\"60 mph\",\"70 mph\",\"\"", "corr=new Array(\"0\",\"0\",\"0\",\"1\",\"0\"),", "Speed limit?");
+            File.WriteAllText(Path.Combine(dir, "src.txt"), speed + speed
                 + Question("\"a\",\"b\",\"c\",\"d\",\"e\",\"\"", "", "No corr?")
                 + Question("\"Stop\",\"Go\",\"Wait\",\"Turn\",\"Hoot\",\"\"", "corr=new Array(\"1\",\"0\",\"0\",\"0\",\"0\"),", "Red light?"));
 
@@ -44,6 +44,7 @@ namespace DrivingTheoryDB.Tests {
                 }
 
                 Assert.Equal(new[] {
+                    "|Speed limit?|30 mph|40 mph|50 mph|60 mph|70 mph|4|Stopping Distances & Speed Limits Test",
                     "|Speed limit?|30 mph|40 mph|50 mph|60 mph|70 mph|4|Stopping Distances & Speed Limits Test",
                     "|Red light?|Stop|Go|Wait|Turn|Hoot|1|Stopping Distances & Speed Limits Test",
                 }, rows);
