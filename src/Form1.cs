@@ -130,8 +130,11 @@ namespace DrivingTheoryDB {
                     scmd.Parameters.AddWithValue("@category", cat);
                     // Each row opens and closes its own connection.
                     scon.Open();
-                    scmd.ExecuteNonQuery();
-                    scon.Close();
+                    try {
+                        scmd.ExecuteNonQuery();
+                    } finally {
+                        scon.Close();
+                    }
                 } catch {
                 }
             }
