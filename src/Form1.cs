@@ -24,11 +24,11 @@ namespace DrivingTheoryDB {
 
             foreach (var item in collect) {
                 try {
-                    string q = "";
-                    string a = "";
-                    string b = "";
-                    string c = "";
-                    string ans = "";
+                    string option1 = "";
+                    string option2 = "";
+                    string option3 = "";
+                    string option4 = "";
+                    string option5 = "";
                     string xtra = "";
                     string hstring = "::" + item;
 
@@ -45,26 +45,26 @@ namespace DrivingTheoryDB {
                     // that value.
                     hstring = hstring.Replace("\",\"", ",");
 
-                    var ses = hstring.Split(',');
+                    var options = hstring.Split(',');
 
                     // Only the first six fields are kept; fields beyond that are ignored, and
                     // missing ones stay "".
-                    foreach (var o in ses.Select((value, position) => new { value, index = position })) {
+                    foreach (var o in options.Select((value, position) => new { value, index = position })) {
 
                         if (o.index == 0) {
-                            q = o.value;
+                            option1 = o.value;
                         } 
                         if (o.index == 1) {
-                            a = o.value;
+                            option2 = o.value;
                         }
                         if (o.index == 2) {
-                            b = o.value;
+                            option3 = o.value;
                         }
                         if (o.index == 3) {
-                            c = o.value;
+                            option4 = o.value;
                         }
                         if (o.index == 4) {
-                            ans = o.value;
+                            option5 = o.value;
                         }
                         if (o.index == 5) {
                             xtra = o.value;
@@ -98,7 +98,7 @@ namespace DrivingTheoryDB {
                     }
 
 
-                    //varified response
+                    //question text
 
                     hstring = "::" + item;
                     // Takes the text after the first "0," in the item, then up to the first
@@ -113,19 +113,19 @@ namespace DrivingTheoryDB {
                     hstring = hstring.Remove(0, 3);
                     hstring = hstring.Replace("\",\"", ",");
 
-                    string feedback = hstring;
+                    string question = hstring;
 
                     string cat = "Stopping Distances & Speed Limits Test";
 
                     SqlCeConnection scon = new SqlCeConnection(conString);
                     String s = "INSERT questions([qid], [question], [option1], [option2], [option3], [option4], [option5], [correct], [category]) VALUES('', @question, @option1, @option2, @option3, @option4, @option5, @correct, @category)";
                     SqlCeCommand scmd = new SqlCeCommand(s, scon);
-                    scmd.Parameters.AddWithValue("@question", feedback);
-                    scmd.Parameters.AddWithValue("@option1", q);
-                    scmd.Parameters.AddWithValue("@option2", a);
-                    scmd.Parameters.AddWithValue("@option3", b);
-                    scmd.Parameters.AddWithValue("@option4", c);
-                    scmd.Parameters.AddWithValue("@option5", ans);
+                    scmd.Parameters.AddWithValue("@question", question);
+                    scmd.Parameters.AddWithValue("@option1", option1);
+                    scmd.Parameters.AddWithValue("@option2", option2);
+                    scmd.Parameters.AddWithValue("@option3", option3);
+                    scmd.Parameters.AddWithValue("@option4", option4);
+                    scmd.Parameters.AddWithValue("@option5", option5);
                     scmd.Parameters.AddWithValue("@correct", crsp);
                     scmd.Parameters.AddWithValue("@category", cat);
                     // Each row opens and closes its own connection.
