@@ -33,10 +33,8 @@ namespace DrivingTheoryDB {
                     string hstring = "::" + item;
 
                     hstring = Regex.Split(hstring, "::")[1];
-                    string index = hstring;
-                    index = Convert.ToString(index.IndexOf(")", 1));
 
-                    int start = Convert.ToInt32(index);
+                    int start = hstring.IndexOf(")", 1);
                     // Everything from the first ")" after index 1 is dropped; with no ")", start
                     // is -1, Remove throws and the catch skips this item.
                     hstring = hstring.Remove(start, Convert.ToInt32(hstring.Length) - start);
@@ -76,10 +74,7 @@ namespace DrivingTheoryDB {
                     hstring = "::" + item;
                     hstring = Regex.Split(hstring, "corr=new Array")[1];
 
-                    index = hstring;
-                    index = Convert.ToString(index.IndexOf(")", 1));
-
-                    start = Convert.ToInt32(index);
+                    start = hstring.IndexOf(")", 1);
                     hstring = hstring.Remove(start, Convert.ToInt32(hstring.Length) - start);
                     hstring = hstring.Remove(0, 2);
                     hstring = hstring.Replace("\",\"", ",");
@@ -105,10 +100,7 @@ namespace DrivingTheoryDB {
                     // quote-comma after index 1.
                     hstring = Regex.Split(hstring, "0,")[1];
 
-                    index = hstring;
-                    index = Convert.ToString(index.IndexOf("\",", 1));
-
-                    start = Convert.ToInt32(index);
+                    start = hstring.IndexOf("\",", 1);
                     hstring = hstring.Remove(start, Convert.ToInt32(hstring.Length) - start);
                     hstring = hstring.Remove(0, 3);
                     hstring = hstring.Replace("\",\"", ",");
@@ -154,9 +146,7 @@ namespace DrivingTheoryDB {
 
                 hstring = Regex.Split(hstring, st)[1];
 
-                string index = hstring;
-                index = Convert.ToString(index.IndexOf(en, 1), 10);
-                int start = Convert.ToInt32(index);
+                int start = hstring.IndexOf(en, 1);
 
                 hstring = hstring.Remove(start, Convert.ToInt32(hstring.Length) - start);
 
